@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class SlotLinesExtSetup : MonoBehaviour
+{
+
+	public string LayerName;
+
+	public Transform LeftCornerObject;
+
+	public Transform RightCornerObject;
+
+	public float OffsetCenterY;
+
+	public Color ScatterLineColor;
+
+	public Color[] LineColors;
+
+	public float[] LineOffsetY;
+
+	public SlotLinesExtSetup()
+	{
+	}
+
+	/// <summary>
+	/// The scatter set type takes priority over the line index; LineNumber must be within
+	/// LineColors.
+	/// </summary>
+	public Color GetColorByLine(int LineNumber,SetsType d)
+	{
+		if(d==SetsType.scatter){
+			return ScatterLineColor;
+		}
+		return LineColors[LineNumber];
+	}
+}
