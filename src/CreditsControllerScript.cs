@@ -46,7 +46,7 @@ public class CreditsControllerScript : MonoBehaviour
         return Credits;
     }
 
-    public void AddCredits(int Value, bool UseEvent, bool WithSave)
+    public void AddCredits(int Value, bool UseEvent = true, bool WithSave = true)
     {
         // Negative totals clamp to zero; the value is written on every call but only flushed to
         // disk when WithSave is true.
@@ -76,7 +76,7 @@ public class CreditsControllerScript : MonoBehaviour
         return Diamonds;
     }
 
-    public void AddDiamonds(int Value, bool UseEvent, bool WithSave)
+    public void AddDiamonds(int Value, bool UseEvent = true, bool WithSave = true)
     {
         Diamonds += Value;
 

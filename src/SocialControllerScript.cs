@@ -101,8 +101,8 @@ public class SocialControllerScript : MonoBehaviour
     {
         // Credits and gems are reported in turn, and the board opens whether or not either report
         // worked.
-        Social.ReportScore(CreditsController.GetCredits(), "LEADERBOARD_CREDITS_ID", (bool successCredits) => {
-            Social.ReportScore(CreditsController.GetDiamonds(), "LEADERBOARD_GEMS_ID", (bool successGems) => {
+        Social.ReportScore(CreditsController.GetCredits(), GPGSIds.leaderboard_world_of_credits, (bool successCredits) => {
+            Social.ReportScore(CreditsController.GetDiamonds(), GPGSIds.leaderboard_world_of_gems, (bool successGems) => {
                 GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI();
             });
         });
