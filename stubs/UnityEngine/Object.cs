@@ -46,6 +46,21 @@ namespace UnityEngine
             throw new ArgumentException("Instantiate needs a GameObject or a Component");
         }
 
+        /// <summary>The components of type T on active objects, in creation order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in Player.Objects.ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components)
+                {
+                    if (!c.destroyed && c is T t) found.Add(t);
+                }
+            }
+            return found.ToArray();
+        }
+
         public static void Destroy(Object obj) { Player.QueueDestroy(obj); }
 
         public static void Destroy(Object obj, float t) { Player.QueueDestroy(obj); }
