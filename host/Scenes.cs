@@ -281,6 +281,7 @@ namespace SlotHost
             first.Description = "First pass: every win plays";
             first.CircleMode = WinAnimCircleSetup.EnumCircleMode.AllWinPlaying;
             first.UseGraySymbol = true;
+            first.WinScoresMode = WinAnimCircleSetup.EnumWinScoresMode.OnBigWinSymbol;
             first.WinBoxPrefab = box;
             WinAnimCircleSetupExt other = win.gameObject.AddComponent<WinAnimCircleSetupExt>();
             other.Description = "Later passes: one line at a time";
