@@ -187,5 +187,132 @@ namespace SlotTests
             Game.Press("Panel", "ButtonSpinPressed");
             Game.WaitIdle();
         }
+
+        [Fact]
+        public void Cascade_removes_the_winners_drops_the_rest_refills_and_steps_the_multiplier_until_no_win()
+        {
+            Game.SlotScene();
+            Game.WaitIdle();
+            List<int> totals = new List<int>();
+            List<int> multipliers = new List<int>();
+            List<GameObject> firstWinners = null;
+            Action<int, int> done = (total, count) => totals.Add(total);
+            Action<SlotWinData> computed = w => { if (firstWinners == null) firstWinners = w.symbols; };
+            Action stepped = () => multipliers.Add(Controller.GetMultiplier());
+            Slot.OnSpinDone += done;
+            Slot.OnLineWinComputed += computed;
+            Controller.OnSlotChangeMultiplier += stepped;
+            Game.SpinWith("Ten Ten Ten Jack Queen", "King Mask King Idol Jack", "Queen Jack Idol Mask King");
+            GameObject survivor = Game.Machine.reels[0].symbols[2];
+            Game.WaitIdle();
+            Slot.OnSpinDone -= done;
+            Slot.OnLineWinComputed -= computed;
+            Controller.OnSlotChangeMultiplier -= stepped;
+            Assert.True(totals.Count >= 2);
+            Assert.Equal(0, totals[totals.Count - 1]);
+            Assert.All(firstWinners, s => Assert.True(s == null));
+            Assert.Same(survivor, Game.Machine.reels[0].symbols[2]);
+            Assert.Equal(1, multipliers[0]);
+            Assert.Equal(Game.Find<GonzoScript>("Gonzo").MultiplierCoef.Take(totals.Count).ToArray(), multipliers.Distinct().Take(totals.Count).ToArray());
+            Assert.DoesNotContain(Game.Grid(), row => row.Contains("-"));
+        }
+
+        [Fact]
+        public void Diamond_progress_fills_by_its_step_and_pays_on_the_spin_after_full()
+        {
+            Game.SlotScene();
+            Game.WaitIdle();
+            for (int i = 0; i < 5 && PlayerPrefs.GetFloat("DiamondUp_CurrentProgress") < 1f; i++)
+            {
+                float before = PlayerPrefs.GetFloat("DiamondUp_CurrentProgress");
+                Game.Press("Panel", "ButtonSpinPressed");
+                Assert.Equal(Math.Min(1f, before + 0.25f), PlayerPrefs.GetFloat("DiamondUp_CurrentProgress"), 3);
+                Game.WaitIdle();
+            }
+            Assert.Equal(300f, Game.Find<Image>("ProgressImage").rectTransform.sizeDelta.x, 1);
+            int gems = Game.Wallet.GetDiamonds();
+            Game.Press("Panel", "ButtonSpinPressed");
+            Assert.Equal(gems + 5, Game.Wallet.GetDiamonds());
+            Assert.Equal(0f, PlayerPrefs.GetFloat("DiamondUp_CurrentProgress"));
+            Game.WaitIdle();
+        }
+
+        [Fact]
+        public void Pay_table_shows_and_hides_its_pages_disabling_the_other_buttons_and_wraps()
+        {
+            Game.SlotScene();
+            Game.WaitIdle();
+            Game.Press("Panel", "InfoButtonPressed");
+            Assert.NotNull(GameObject.Find("PayPage1"));
+            Assert.Equal("Disabled", Game.Find<Animator>("SpinButton").LastState);
+            Assert.Equal("Enabled", Game.Find<Animator>("InfoButton").LastState);
+            Game.Press("Panel", "InfoPrevButtonPressed");
+            Assert.NotNull(GameObject.Find("PayPage3"));
+            Assert.Null(GameObject.Find("PayPage1"));
+            Game.Press("Panel", "InfoNextButtonPressed");
+            Assert.NotNull(GameObject.Find("PayPage1"));
+            Game.Press("Panel", "InfoButtonPressed");
+            Assert.Null(GameObject.Find("PayInfoRoot"));
+            Assert.Equal("Enabled", Game.Find<Animator>("SpinButton").LastState);
+        }
+
+        [Fact]
+        public void Slot_menu_opens_and_closes_and_the_way_back_goes_through_the_loading_scene()
+        {
+            Game.SlotScene();
+            Game.WaitIdle();
+            Game.Press("Panel", "MenuButtonPressed");
+            Assert.Equal(0.3f, Game.Find<RectTransform>("MenuPanel").localScale.x, 3);
+            Game.Press("Panel", "MenuClose");
+            Assert.Equal(0f, Game.Find<RectTransform>("MenuPanel").localScale.x);
+            Game.Press("Panel", "LobbyButtonPressed");
+            Game.Wait(0.1f);
+            Assert.Equal("LoadingScene", Player.ActiveScene);
+            Game.Wait(1.5f);
+            Assert.Equal("LobbyScene", Player.ActiveScene);
+
+            Game.SlotScene();
+            Input.PressMouse(208, 648);
+            Game.Wait(0.1f);
+            Assert.Equal("LoadingScene", Player.ActiveScene);
+            Assert.Equal("LobbyScene", SingletonController.Instance.LoadingSceneName);
+            Game.Wait(1.5f);
+            Game.SlotScene();
+        }
+
+        [Fact]
+        public void Test_buttons_frame_all_hide_symbols_switch_modes_and_reset_credits()
+        {
+            Game.SlotScene();
+            Game.WaitIdle();
+            Game.Press("SlotController", "ShowAllFramesButtonPressed");
+            Assert.Equal(15, Game.Machine.reels.Sum(r => r.symbols.Skip(1).Take(3).Count(s => s.GetComponentsInChildren<WinBoxScript>().Length > 0)));
+            Game.Press("SlotController", "ShowHideSymbolsButtonPressed");
+            Assert.False(Game.Machine.reels[2].symbols[2].GetComponent<SpriteRenderer>().enabled);
+            Game.Press("SlotController", "ShowHideSymbolsButtonPressed");
+            Assert.True(Game.Machine.reels[2].symbols[2].GetComponent<SpriteRenderer>().enabled);
+            Game.Press("SlotController", "ShowFreeGamePressed");
+            Assert.Equal("FreeGameMode", Game.Find<Animator>("DownPanel").LastState);
+            Game.Press("SlotController", "ShowStandartGamePressed");
+            Assert.Equal("StandartMode", Game.Find<Animator>("DownPanel").LastState);
+            int credits = Game.Wallet.GetCredits();
+            Game.Press("SlotController", "ResetCredits");
+            Assert.Equal(1000, Game.Wallet.GetCredits());
+            Game.Wallet.AddCredits(credits - 1000);
+        }
+
+        [Fact]
+        public void Reel_camera_draws_only_the_band_between_its_corners()
+        {
+            Game.SlotScene();
+            Game.Wait(0.1f);
+            Camera reelCamera = Game.Find<Camera>("ReelCamera");
+            Assert.Equal(0.3f, reelCamera.rect.y, 3);
+            Assert.Equal(0.4f, reelCamera.rect.height, 3);
+            Assert.Equal(1f / (0.4f * 5f), reelCamera.projectionMatrix[1, 1], 3);
+            GameObject.Find("ReelTopCorner").transform.position = new Vector3(-5, 3, 0);
+            Game.Wait(0.1f);
+            Assert.Equal(0.5f, reelCamera.rect.height, 3);
+        }
     }
 }
