@@ -116,7 +116,7 @@ namespace SlotHost
             slot.symbolPrefabs.AddRange(symbols);
             for (int i = 0; i < 6; i++) slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.normal, symbols = new[] { i }, pays = Pays(i) });
             slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.normal, symbols = new[] { 6 }, pays = new[] { 0, 0, 50, 200, 1000 } });
-            slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.scatter, symbols = new[] { 7 }, pays = new[] { 0, 0, 2, 10, 50 } });
+            slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.scatter, symbols = new[] { 7 }, pays = new[] { 0, 0, 0, 10, 50 } });
             slot.lines.AddRange(new[]
             {
                 new[] { 1, 1, 1, 1, 1 }, new[] { 0, 0, 0, 0, 0 }, new[] { 2, 2, 2, 2, 2 }, new[] { 0, 1, 2, 1, 0 }, new[] { 2, 1, 0, 1, 2 },

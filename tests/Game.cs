@@ -41,6 +41,7 @@ namespace SlotTests
             booted = true;
             PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "slot-tests-" + Guid.NewGuid() + ".txt");
             GameSparks.Core.GS.DataFile = Path.Combine(RepoRoot, "stubs", "GameSparks", "Settings.json");
+            UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SLOT_TEST_SEED") ?? "7"));
             Host.Start();
             Host.Wait(4);
         }
@@ -121,6 +122,30 @@ namespace SlotTests
                 if (panel.CurrentSlotMode == SlotControllerScript.EnumSlotMode.Idle && Machine.state != SlotState.spinning) return;
             }
             throw new XunitException("slot never went idle");
+        }
+
+        public static FreeGameControllerScript FreeGames { get { return Find<FreeGameControllerExtScript>("FreeGameController"); } }
+
+        /// <summary>The slot scene, idle, out of any free games that random scatters started.</summary>
+        public static void Settle()
+        {
+            SlotScene();
+            WaitIdle();
+            if (!FreeGames.IsRunningFreeGames && Find<Animator>("FreeGamePanel").LastState == "ShowStartGame") Wait(4.5f);
+            EndFreeGames();
+        }
+
+        /// <summary>Plays the last free game (again, if scatters gave more).</summary>
+        public static void EndFreeGames()
+        {
+            for (int i = 0; i < 10 && FreeGames.IsRunningFreeGames; i++)
+            {
+                FreeGames.AddToCountFreeGame(1 - FreeGames.CountFreeGame);
+                Press("Panel", "ButtonSpinPressed");
+                WaitIdle();
+                if (!FreeGames.IsRunningFreeGames && Find<Animator>("FreeGamePanel").LastState == "ShowStartGame") Wait(4.5f);
+            }
+            Assert.False(FreeGames.IsRunningFreeGames);
         }
 
         public static string[] Grid()

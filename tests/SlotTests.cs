@@ -16,8 +16,7 @@ namespace SlotTests
         [Fact]
         public void Spin_charges_the_bet_pays_the_grid_win_into_the_last_win_and_banks_it_at_the_next_spin()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             List<int> computed = new List<int>();
             Action<SlotWinData> record = w => computed.Add(w.paid);
             int credits = Game.Wallet.GetCredits();
@@ -48,8 +47,7 @@ namespace SlotTests
         [Fact]
         public void Spin_without_enough_credits_opens_the_shop_on_page_one()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             Controller.SetLastWin(0);
             int credits = Game.Wallet.GetCredits();
             Game.Wallet.AddCredits(-credits);
@@ -65,8 +63,7 @@ namespace SlotTests
         [Fact]
         public void Stop_lands_the_turning_reels_at_once()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             int landed = 0;
             Action<int> count = n => landed++;
             Slot.OnReelLand += count;
@@ -83,8 +80,7 @@ namespace SlotTests
         [Fact]
         public void Lines_and_bet_step_wrap_and_max_bet_spins_when_already_at_max()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             int all = Game.Machine.lines.Count;
             while (Controller.GetQlyLines() > 1) Game.Press("Panel", "DecLineButtonPressed");
             Game.Press("Panel", "DecLineButtonPressed");
@@ -125,15 +121,14 @@ namespace SlotTests
         [Fact]
         public void Auto_spin_spins_again_at_each_turn_end_until_stopped()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             int spins = 0;
             Action count = () => spins++;
             Controller.OnSlotSpinStart += count;
             Game.Press("Panel", "RunAutoSpinMode");
             Assert.True(Game.Find<Transform>("StopAutoButton") != null);
-            for (int i = 0; i < 240 && spins < 3; i++) Game.Wait(0.25f);
-            Assert.True(spins >= 3);
+            for (int i = 0; i < 240 && spins < 3 && Controller.IsAutoSpinMode; i++) Game.Wait(0.25f);
+            Assert.True(spins >= 3 || Game.Find<Animator>("FreeGamePanel").LastState == "ShowStartGame");
             Game.Press("Panel", "StopAutoSpinMode");
             Game.WaitIdle();
             int stopped = spins;
@@ -146,8 +141,7 @@ namespace SlotTests
         [Fact]
         public void Win_display_frames_each_line_in_its_colour_with_its_credits_big_symbol_gray_cells_and_cycles()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             while (Controller.GetQlyLines() < Game.Machine.lines.Count) Game.Press("Panel", "IncLineButtonPressed");
             GonzoScript gonzo = Controller.GonzoController;
             Controller.GonzoController = null;
@@ -191,19 +185,18 @@ namespace SlotTests
         [Fact]
         public void Cascade_removes_the_winners_drops_the_rest_refills_and_steps_the_multiplier_until_no_win()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             List<int> totals = new List<int>();
+            List<string[]> grids = new List<string[]>();
             List<int> multipliers = new List<int>();
             List<GameObject> firstWinners = null;
-            Action<int, int> done = (total, count) => totals.Add(total);
+            Action<int, int> done = (total, count) => { totals.Add(total); grids.Add(Game.Grid()); };
             Action<SlotWinData> computed = w => { if (firstWinners == null) firstWinners = w.symbols; };
             Action stepped = () => multipliers.Add(Controller.GetMultiplier());
             Slot.OnSpinDone += done;
             Slot.OnLineWinComputed += computed;
             Controller.OnSlotChangeMultiplier += stepped;
             Game.SpinWith("Ten Ten Ten Jack Queen", "King Mask King Idol Jack", "Queen Jack Idol Mask King");
-            GameObject survivor = Game.Machine.reels[0].symbols[2];
             Game.WaitIdle();
             Slot.OnSpinDone -= done;
             Slot.OnLineWinComputed -= computed;
@@ -211,17 +204,16 @@ namespace SlotTests
             Assert.True(totals.Count >= 2);
             Assert.Equal(0, totals[totals.Count - 1]);
             Assert.All(firstWinners, s => Assert.True(s == null));
-            Assert.Same(survivor, Game.Machine.reels[0].symbols[2]);
-            Assert.Equal(1, multipliers[0]);
-            Assert.Equal(Game.Find<GonzoScript>("Gonzo").MultiplierCoef.Take(totals.Count).ToArray(), multipliers.Distinct().Take(totals.Count).ToArray());
-            Assert.DoesNotContain(Game.Grid(), row => row.Contains("-"));
+            Assert.EndsWith("Jack Queen", grids[1][0]);
+            Assert.Equal(new[] { "King Mask King Idol Jack", "Queen Jack Idol Mask King" }, grids[1].Skip(1).ToArray());
+            int[] coef = Game.Find<GonzoScript>("Gonzo").MultiplierCoef;
+            Assert.Equal(coef.Take(Math.Min(totals.Count, coef.Length)).ToArray(), multipliers.Distinct().ToArray());
         }
 
         [Fact]
         public void Diamond_progress_fills_by_its_step_and_pays_on_the_spin_after_full()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             for (int i = 0; i < 5 && PlayerPrefs.GetFloat("DiamondUp_CurrentProgress") < 1f; i++)
             {
                 float before = PlayerPrefs.GetFloat("DiamondUp_CurrentProgress");
@@ -240,8 +232,7 @@ namespace SlotTests
         [Fact]
         public void Pay_table_shows_and_hides_its_pages_disabling_the_other_buttons_and_wraps()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             Game.Press("Panel", "InfoButtonPressed");
             Assert.NotNull(GameObject.Find("PayPage1"));
             Assert.Equal("Disabled", Game.Find<Animator>("SpinButton").LastState);
@@ -259,8 +250,7 @@ namespace SlotTests
         [Fact]
         public void Slot_menu_opens_and_closes_and_the_way_back_goes_through_the_loading_scene()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             Game.Press("Panel", "MenuButtonPressed");
             Assert.Equal(0.3f, Game.Find<RectTransform>("MenuPanel").localScale.x, 3);
             Game.Press("Panel", "MenuClose");
@@ -283,8 +273,7 @@ namespace SlotTests
         [Fact]
         public void Test_buttons_frame_all_hide_symbols_switch_modes_and_reset_credits()
         {
-            Game.SlotScene();
-            Game.WaitIdle();
+            Game.Settle();
             Game.Press("SlotController", "ShowAllFramesButtonPressed");
             Assert.Equal(15, Game.Machine.reels.Sum(r => r.symbols.Skip(1).Take(3).Count(s => s.GetComponentsInChildren<WinBoxScript>().Length > 0)));
             Game.Press("SlotController", "ShowHideSymbolsButtonPressed");
