@@ -41,11 +41,12 @@ namespace SlotTests
         [Fact]
         public void Boot_without_GameSparks_waits_out_the_timeout_then_loads_the_lobby()
         {
-            string output = Game.RunHost("wait 21.8\nshow\nwait 0.4\nshow\n", TempPrefs(), "/nonexistent/settings.json");
+            string output = Game.RunHost("wait 21.8\nshow\nwait 0.4\nshow\npress DailyBonusController ShowDailyBonusPressed\npress DailyBonus(Clone) Spin\n", TempPrefs(), "/nonexistent/settings.json");
             Assert.Contains("start by timeout 20", output);
             string[] parts = output.Split("scene: ");
             Assert.StartsWith("FirstScene", parts[1]);
             Assert.StartsWith("LobbyScene", parts[2]);
+            Assert.Contains("no active object DailyBonus(Clone)", output);
         }
 
         [Fact]
