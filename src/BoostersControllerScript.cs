@@ -332,17 +332,17 @@ public class BoostersControllerScript : MonoBehaviour
                 }
             }
 
-            if (ActivingBoost.BoosterType == EnumBoosterType.AddWild && !IsReplacedWildOrScatter)
+            else if (ActivingBoost.BoosterType == EnumBoosterType.AddWild && !IsReplacedWildOrScatter)
             {
                 yield return StartCoroutine(RunBoosterAddSymbol(true, false));
             }
 
-            if (ActivingBoost.BoosterType == EnumBoosterType.AddScatter && !IsReplacedWildOrScatter)
+            else if (ActivingBoost.BoosterType == EnumBoosterType.AddScatter && !IsReplacedWildOrScatter)
             {
                 yield return StartCoroutine(RunBoosterAddSymbol(false, true));
             }
 
-            if (ActivingBoost.BoosterType == EnumBoosterType.ReMixSymbols && !IsRemixedSymbols)
+            else if (ActivingBoost.BoosterType == EnumBoosterType.ReMixSymbols && !IsRemixedSymbols)
             {
                 yield return StartCoroutine(RunRemixedSymbols());
             }

@@ -70,7 +70,7 @@ namespace SlotTests
         public void Multiplier_booster_multiplies_the_last_win_and_free_spins_cost_nothing()
         {
             Game.Settle();
-            Own(Booster.Multiple2x, 2);
+            Own(Booster.Multiple2x, 1);
             Arm(Booster.Multiple2x);
             List<int> computed = new List<int>();
             Action<SlotWinData> record = w => computed.Add(w.paid);
@@ -79,8 +79,9 @@ namespace SlotTests
             Game.WaitIdle();
             Slot.OnLineWinComputed -= record;
             Assert.Equal(2 * computed.Sum(), Game.SlotController.GetLasWin());
-            Assert.Equal(1, Game.Wallet.GetBoostQtyByType(Booster.Multiple2x));
-            Game.Press("Panel", "ButtonRunBoostPressed", "Boost_Multiple2x");
+            Assert.Equal(0, Game.Wallet.GetBoostQtyByType(Booster.Multiple2x));
+            Assert.Null(Boosters.ActivingBoost);
+            Game.NoScriptErrors();
 
             Own(Booster.FreeSpins, 1);
             Arm(Booster.FreeSpins);

@@ -63,9 +63,18 @@ namespace SlotTests
 
         public static string Text(string name) { return Find<Text>(name).text; }
 
+        /// <summary>Fails on any exception a script threw since the last check.</summary>
+        public static void NoScriptErrors()
+        {
+            string errors = string.Join("\n", Player.Errors);
+            Player.Errors.Clear();
+            Assert.True(errors.Length == 0, errors);
+        }
+
         public static void Lobby()
         {
             Boot();
+            NoScriptErrors();
             if (Player.ActiveScene == "LobbyScene") return;
             Press("Panel", "LobbyButtonPressed");
             Wait(2);
@@ -75,6 +84,7 @@ namespace SlotTests
         public static void SlotScene()
         {
             Boot();
+            NoScriptErrors();
             if (Player.ActiveScene == "SlotGameScene") return;
             Lobby();
             Press("Menu", "RunSlotButtonPressed");
@@ -182,7 +192,7 @@ namespace SlotTests
         }
     }
 
-    /// <summary>All tests are one session: they run one after another, by class and name.</summary>
+    /// <summary>All tests are one session, one after another; within a class, by name.</summary>
     public class SessionOrder : ITestCaseOrderer
     {
         public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase

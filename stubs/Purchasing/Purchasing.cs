@@ -2,6 +2,7 @@
 // products to OnInitialized; InitiatePurchase answers OnPurchaseFailed, unpaid. Nothing here can
 // make a purchase succeed: only a test's own call of ProcessPurchase does. The receipt validator
 // refuses every receipt, and the store key classes give empty data.
+// A test may pay for the next purchase (UnityPurchasing.PayNextPurchase); no setting or command can.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -151,10 +152,21 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product, string payload)
             {
+                if (paidByTest)
+                {
+                    paidByTest = false;
+                    listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    return;
+                }
                 Debug.Log("Billing: purchase of " + product.definition.id + " asked; not paid");
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
         }
+
+        private static bool paidByTest;
+
+        /// <summary>For tests only: the next purchase is paid.</summary>
+        public static void PayNextPurchase() { paidByTest = true; }
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
