@@ -27,8 +27,6 @@ namespace FyberPlugin
     public static class FyberCallback
     {
         public static event Action<string> NativeError;
-
-        internal static void Raise(string message) { NativeError?.Invoke(message); }
     }
 
     public enum AdFormat { BANNER, INTERSTITIAL, REWARDED_VIDEO, OFFER_WALL }

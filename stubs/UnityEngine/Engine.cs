@@ -82,8 +82,6 @@ namespace UnityEngine
 
         public static void Log(object message) { Console.WriteLine(message); }
 
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
@@ -235,14 +233,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
 
-        public bool isPlaying { get; private set; }
+        public void Play() { }
 
-        public void Play() { isPlaying = true; }
-
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
@@ -254,11 +249,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
+        public void Play() { }
 
-        public void Play() { isPlaying = true; }
-
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class Canvas : Behaviour { }

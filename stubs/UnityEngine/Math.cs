@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -27,8 +25,6 @@ namespace UnityEngine
         public float z;
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
-        public Vector3(float x, float y) : this(x, y, 0) { }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 

@@ -224,7 +224,6 @@ namespace UnityEngine
 
         internal void SetEnabledRaw(bool value) { enabledValue = value; }
 
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -233,8 +232,6 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { Player.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time); }
 
@@ -275,14 +272,7 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
     }
 
-    public sealed class SerializeField : Attribute { }
-
     public sealed class HideInInspector : Attribute { }
-
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
 
     /// <summary>Copies a GameObject tree as Instantiate does: fields copied, references into the
     /// copied tree (also inside arrays and lists) pointed at the copies.</summary>

@@ -372,19 +372,5 @@ namespace UnityEngine
             PendingLoads.Clear();
             Debug.Log("Scene loaded: " + name);
         }
-
-        /// <summary>Ends every object, for a fresh start within one process.</summary>
-        public static void Reset()
-        {
-            foreach (GameObject go in Objects.ToArray())
-            {
-                if (go.transform.parent == null) DestroyTree(go, true);
-            }
-            Coroutines.Clear();
-            Invokes.Clear();
-            DestroyQueue.Clear();
-            Errors.Clear();
-            pendingScene = null;
-        }
     }
 }

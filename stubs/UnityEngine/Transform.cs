@@ -1,11 +1,10 @@
 // Stand-in for Unity's Transform and RectTransform (Unity is not available here): a parent and
 // children, local position, scale and a rotation about z that turns the children with the parent.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentValue;
@@ -20,12 +19,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         private float WorldAngle { get { return (parentValue == null ? 0 : parentValue.WorldAngle) + localAngle; } }
 
@@ -54,12 +47,6 @@ namespace UnityEngine
         {
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localAngle = value.z; }
         }
 
         public Vector3 position
@@ -126,15 +113,6 @@ namespace UnityEngine
             if (parentValue == null) return;
             parentValue.children.Remove(this);
             parentValue.children.Insert(0, this);
-        }
-
-        public Transform Find(string childName)
-        {
-            foreach (Transform child in children)
-            {
-                if (child.name == childName) return child;
-            }
-            return null;
         }
     }
 
