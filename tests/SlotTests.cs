@@ -52,7 +52,7 @@ namespace SlotTests
             int credits = Game.Wallet.GetCredits();
             Game.Wallet.AddCredits(-credits);
             Game.Press("Panel", "ButtonSpinPressed");
-            Assert.Equal(SlotState.ready == Game.Machine.state || SlotState.playingwins == Game.Machine.state, true);
+            Assert.NotEqual(SlotState.spinning, Game.Machine.state);
             Assert.True(Game.Find<Toggle>("ShopTab1").isOn);
             Game.Press("Shop(Clone)", "CloseButtonPressed");
             Game.Press("Shop(Clone)", "Close");
@@ -111,7 +111,7 @@ namespace SlotTests
 
             Game.Press("Panel", "MaxBetButtonPressed");
             Assert.Equal(100, Controller.GetOneBet());
-            Assert.Equal(SlotState.ready == Game.Machine.state || SlotState.playingwins == Game.Machine.state, true);
+            Assert.NotEqual(SlotState.spinning, Game.Machine.state);
             Game.Press("Panel", "MaxBetButtonPressed");
             Assert.Equal(SlotState.spinning, Game.Machine.state);
             Game.WaitIdle();
@@ -172,7 +172,7 @@ namespace SlotTests
                 Assert.Equal(1, shown[1].lineNumber);
                 Assert.Equal(new[] { 1 }, passes);
                 Assert.Same(win, shown[2]);
-                Assert.NotEmpty(Game.Machine.reels[4].symbols[3].GetComponentsInChildren<SpriteRenderer>().Where(r => r.name == "GrayFrame(Clone)"));
+                Assert.Contains(Game.Machine.reels[4].symbols[3].GetComponentsInChildren<SpriteRenderer>(), r => r.name == "GrayFrame(Clone)");
             }
             finally
             {
