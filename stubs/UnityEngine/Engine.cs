@@ -61,7 +61,7 @@ namespace UnityEngine
     {
         public static int targetFrameRate;
 
-        public static string identifier = "com.dalraro.stonesofaztec";
+        public static string identifier = "com.example.slotgame";
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
