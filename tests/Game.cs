@@ -19,7 +19,13 @@ namespace SlotTests
     /// <summary>One player's session: FirstScene boots once, with its GameSparks data and
     /// PlayerPrefs in a temporary file, and the tests go through the scenes as the game does.</summary>
     [CollectionDefinition("Session")]
-    public class Session { }
+    public class Session : ICollectionFixture<SessionEnd> { }
+
+    /// <summary>After the last test: no script may have thrown since the last check.</summary>
+    public sealed class SessionEnd : IDisposable
+    {
+        public void Dispose() { Game.NoScriptErrors(); }
+    }
 
     public static class Game
     {
