@@ -99,12 +99,7 @@ namespace SlotTests
             Game.Settle();
             Own(Booster.AddWild, 1);
             Arm(Booster.AddWild);
-            List<string[]> grids = new List<string[]>();
-            Action<int, int> done = (total, count) => grids.Add(Game.Grid());
-            Slot.OnSpinDone += done;
-            Game.SpinWith("Ten Jack Ten Jack Ten", "Queen King Queen King Queen", "Mask Idol Mask Idol Mask");
-            Game.WaitIdle();
-            Slot.OnSpinDone -= done;
+            List<string[]> grids = Game.GridsOfSpin("Ten Jack Ten Jack Ten", "Queen King Queen King Queen", "Mask Idol Mask Idol Mask");
             Assert.Equal(0, Game.Wallet.GetBoostQtyByType(Booster.AddWild));
             Assert.Null(Boosters.ActivingBoost);
             int Wilds(string[] grid) { return grid.Sum(row => row.Split(' ').Count(c => c == "Wild")); }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -43,20 +42,10 @@ namespace SlotTests
             Game.WaitIdle();
             Assert.Equal(left - 1 + 15, Free.CountFreeGame);
 
-            StringWriter log = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(log);
-            try
-            {
-                Game.EndFreeGames();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            string log = Game.Logged(Game.EndFreeGames);
             Assert.Equal("WIN " + Game.SlotController.GetLasWin() + " CREDITS", Game.Text("FreeGameWinText"));
             Assert.Equal("ShowHideEndGame", Game.Find<Animator>("FreeGamePanel").LastState);
-            Assert.Contains("AdsInterstitial: OnAdStarted", log.ToString());
+            Assert.Contains("AdsInterstitial: OnAdStarted", log);
             Assert.Equal("X1", Game.Text("Multiplier1"));
         }
 
@@ -71,12 +60,7 @@ namespace SlotTests
             Assert.Equal(1, Game.SlotController.GetMultiplier());
             Game.Wait(4);
 
-            List<string[]> grids = new List<string[]>();
-            Action<int, int> done = (total, count) => grids.Add(Game.Grid());
-            Slot.OnSpinDone += done;
-            Game.SpinWith("King Mask Ten Wild Jack", "Ten Jack King Idol Ten", "Jack Ten Idol Queen Mask");
-            Game.WaitIdle();
-            Slot.OnSpinDone -= done;
+            List<string[]> grids = Game.GridsOfSpin("King Mask Ten Wild Jack", "Ten Jack King Idol Ten", "Jack Ten Idol Queen Mask");
             Assert.Equal(new[] { "Queen Queen Ten Wild Jack", "Ten Jack Queen Wild Ten", "Jack Ten Idol Wild Queen" }, grids[1]);
 
             Game.EndFreeGames();

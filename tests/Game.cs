@@ -164,6 +164,36 @@ namespace SlotTests
             Assert.False(FreeGames.IsRunningFreeGames);
         }
 
+        /// <summary>Spins with the arranged grid (see SpinWith) until idle; the grid at each
+        /// computation of wins, the landing's first.</summary>
+        public static List<string[]> GridsOfSpin(params string[] rows)
+        {
+            List<string[]> grids = new List<string[]>();
+            Action<int, int> done = (total, count) => grids.Add(Grid());
+            Slot.OnSpinDone += done;
+            SpinWith(rows);
+            WaitIdle();
+            Slot.OnSpinDone -= done;
+            return grids;
+        }
+
+        /// <summary>What the game writes to the log while the action runs.</summary>
+        public static string Logged(Action action)
+        {
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return log.ToString();
+        }
+
         public static string[] Grid()
         {
             Slot slot = Machine;

@@ -14,32 +14,16 @@ namespace SlotTests
     [Collection("Session")]
     public class F_ServiceTests
     {
-        private static string Logged(Action action)
-        {
-            StringWriter log = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(log);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return log.ToString();
-        }
-
         [Fact]
         public void Ads_show_and_refresh_the_banner_one_interstitial_rewarded_videos_offer_wall_and_reward_detection()
         {
             Game.Settle();
-            string log = Logged(() => { Game.Lobby(); Game.Wait(1); });
+            string log = Game.Logged(() => { Game.Lobby(); Game.Wait(1); });
             Assert.Equal(1, BannerAd.Showing);
             Assert.Equal(2, log.Split("AdsInterstitial: OnAdStarted").Length);
             Assert.Contains("StopRewardDetection", log);
             Assert.Contains("StartRewardDetection", log);
-            log = Logged(() => Game.Wait(121));
+            log = Game.Logged(() => Game.Wait(121));
             Assert.Contains("RefreshBanner", log);
             Assert.Equal(1, BannerAd.Showing);
 
@@ -50,7 +34,7 @@ namespace SlotTests
             ads.ShowVideoRewardGems();
             Assert.Equal(credits + 5000, Game.Wallet.GetCredits());
             Assert.Equal(gems + 20, Game.Wallet.GetDiamonds());
-            Assert.Contains("AdsOfferWall: OnAdFinished", Logged(() => ads.ShowOffer()));
+            Assert.Contains("AdsOfferWall: OnAdFinished", Game.Logged(() => ads.ShowOffer()));
         }
 
         [Fact]
@@ -181,7 +165,7 @@ namespace SlotTests
             Assert.Null(GameObject.Find("GoogleConnectButton"));
             Assert.Equal("Enabled", Game.Find<Animator>("RankButton").LastState);
             Assert.Equal(1, PlayerPrefs.GetInt("LogedToGoogle"));
-            string log = Logged(() => Game.Press("SocialController", "ShowRankTable"));
+            string log = Game.Logged(() => Game.Press("SocialController", "ShowRankTable"));
             Assert.Equal(Game.Wallet.GetCredits(), Social.Scores[GPGSIds.leaderboard_world_of_credits]);
             Assert.Equal(Game.Wallet.GetDiamonds(), Social.Scores[GPGSIds.leaderboard_world_of_gems]);
             Assert.Contains("Leaderboard LEADERBOARD_ID_CREDITS: " + Game.Wallet.GetCredits(), log);

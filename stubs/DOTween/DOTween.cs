@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, InOutBack, OutBack, InBack }
+    public enum Ease { InOutBack }
 
     public class Tweener
     {
