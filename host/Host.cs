@@ -26,30 +26,40 @@ namespace SlotHost
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
             CultureInfo inv = CultureInfo.InvariantCulture;
-            switch (words[0])
+            try
             {
-                case "press":
-                    if (words.Length < 3) break;
-                    Console.WriteLine(Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null));
-                    return true;
-                case "wait":
-                    if (words.Length < 2) break;
-                    Wait(float.Parse(words[1], inv));
-                    return true;
-                case "click":
-                    if (words.Length < 3) break;
-                    Input.PressMouse(float.Parse(words[1], inv), float.Parse(words[2], inv));
-                    Player.Step(FrameTime);
-                    return true;
-                case "tilt":
-                    if (words.Length < 3) break;
-                    Input.acceleration = new Vector3(float.Parse(words[1], inv), float.Parse(words[2], inv), 0);
-                    return true;
-                case "show":
-                    Console.Write(Show());
-                    return true;
-                case "quit":
-                    return false;
+                switch (words[0])
+                {
+                    case "press":
+                        if (words.Length < 3) break;
+                        Console.WriteLine(Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null));
+                        return true;
+                    case "wait":
+                        if (words.Length < 2) break;
+                        Wait(float.Parse(words[1], inv));
+                        return true;
+                    case "click":
+                        if (words.Length < 3) break;
+                        Input.PressMouse(float.Parse(words[1], inv), float.Parse(words[2], inv));
+                        Player.Step(FrameTime);
+                        return true;
+                    case "tilt":
+                        if (words.Length < 3) break;
+                        Input.acceleration = new Vector3(float.Parse(words[1], inv), float.Parse(words[2], inv), 0);
+                        return true;
+                    case "show":
+                        GameObject shown = words.Length > 1 ? GameObject.Find(words[1]) : null;
+                        if (words.Length == 1) Console.Write(Show());
+                        else Console.WriteLine(shown == null ? "show: no active object " + words[1] : words[1] + " at " + shown.transform.localPosition);
+                        return true;
+                    case "quit":
+                        return false;
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException)
+            {
+                Console.WriteLine(words[0] + ": bad argument in \"" + line.Trim() + "\": " + e.Message);
+                return true;
             }
             Console.WriteLine("unknown command: " + line);
             return true;

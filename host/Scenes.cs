@@ -15,6 +15,10 @@ namespace SlotHost
     {
         public static readonly string[] SymbolNames = { "Ten", "Jack", "Queen", "King", "Mask", "Idol", "Wild", "Scatter" };
 
+        /// <summary>How often each of SymbolNames comes up on the reels and in the cascade's
+        /// refill: a scatter about 1 cell in 22.</summary>
+        public static readonly int[] SymbolWeights = { 4, 4, 4, 3, 3, 2, 1, 1 };
+
         public static readonly BoostersControllerScript.EnumBoosterType[] BoosterTypes =
         {
             BoostersControllerScript.EnumBoosterType.Multiple2x, BoostersControllerScript.EnumBoosterType.Multiple3x,
@@ -114,9 +118,11 @@ namespace SlotHost
             Slot slot = Add<Slot>("Slot");
             slot.transform.localPosition = new Vector3(-4, 0, 0);
             slot.symbolPrefabs.AddRange(symbols);
+            for (int i = 0; i < symbols.Length; i++) for (int n = 0; n < SymbolWeights[i]; n++) slot.reelSymbols.Add(symbols[i]);
             for (int i = 0; i < 6; i++) slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.normal, symbols = new[] { i }, pays = Pays(i) });
             slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.normal, symbols = new[] { 6 }, pays = new[] { 0, 0, 50, 200, 1000 } });
-            slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.scatter, symbols = new[] { 7 }, pays = new[] { 0, 0, 0, 10, 50 } });
+            // Scatters pay nothing as a set, so the cascade never removes them and the turn end counts them all.
+            slot.symbolSets.Add(new SetsWrapper { typeofSet = SetsType.scatter, symbols = new[] { 7 }, pays = new[] { 0, 0, 0, 0, 0 } });
             slot.lines.AddRange(new[]
             {
                 new[] { 1, 1, 1, 1, 1 }, new[] { 0, 0, 0, 0, 0 }, new[] { 2, 2, 2, 2, 2 }, new[] { 0, 1, 2, 1, 0 }, new[] { 2, 1, 0, 1, 2 },
@@ -173,7 +179,7 @@ namespace SlotHost
 
             GonzoScript gonzo = Add<GonzoScript>("Gonzo");
             slotController.GonzoController = gonzo;
-            gonzo.RandCreateSymbolPrefabs = symbols;
+            gonzo.RandCreateSymbolPrefabs = slot.reelSymbols.ToArray();
             gonzo.BrickMoveDownSound = gonzo.gameObject.AddComponent<AudioSource>();
             gonzo.MultiplierCoef = new[] { 1, 2, 3, 5 };
             gonzo.MultiplierCoefInFreeGame = new[] { 2, 4, 6, 10 };

@@ -39,11 +39,13 @@ public class BackgroundAnimScript : MonoBehaviour {
 		if (Mathf.Abs(AccX - prevKofX) > MinKof) {
 			// Example: a tilt of 0.4 targets 0.2 units from the original position.
 			newPosX = OriginalPos.x + (AccX * MaxDistMove);
+			prevKofX = AccX;
 			IsChanged = true;
 		}
 		
 		if (Mathf.Abs(AccY - prevKofY) > MinKof) {
 			newPosY = OriginalPos.y + (AccY * MaxDistMove);
+			prevKofY = AccY;
 			IsChanged = true;
 		}
 

@@ -131,7 +131,9 @@ public class FreeGameControllerScript : MonoBehaviour
         {
             StartCoroutine(DelayAction(DelayBeforeCloseStartBonusPanel, () =>
             {
-                HideStartFreeGame();
+                // A pick made meanwhile has already started the games.
+                if (IsRunningFreeGames == false)
+                    HideStartFreeGame();
             }));
         }
     }

@@ -30,6 +30,12 @@ public class Slot : MonoBehaviour
 	public float reelLandInterval = 0.25f;
 
 	public List<GameObject> symbolPrefabs = new List<GameObject>();
+
+	/// <summary>
+	/// The prefabs the reels draw from, each repeated as often as it should come up; when empty,
+	/// every prefab is equally likely.
+	/// </summary>
+	public List<GameObject> reelSymbols = new List<GameObject>();
 	public List<SetsWrapper> symbolSets = new List<SetsWrapper>();
 
 	/// <summary>
@@ -137,7 +143,8 @@ public class Slot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Whatever the scripts left in the reel is destroyed; each row gets a copy of a random prefab.
+	/// Whatever the scripts left in the reel is destroyed; each row gets a copy of a random prefab,
+	/// drawn from reelSymbols.
 	/// </summary>
 	private void FillReel(SlotReel reel)
 	{
@@ -152,9 +159,10 @@ public class Slot : MonoBehaviour
 			}
 		}
 		reel.symbols = new GameObject[reelHeight];
+		List<GameObject> strip = reelSymbols.Count > 0 ? reelSymbols : symbolPrefabs;
 		for (int row = 0; row < reelHeight; row++)
 		{
-			int index = UnityEngine.Random.Range(0, symbolPrefabs.Count);
+			int index = symbolPrefabs.IndexOf(strip[UnityEngine.Random.Range(0, strip.Count)]);
 			GameObject symbol = Instantiate(symbolPrefabs[index]);
 			symbol.transform.SetParent(reel.transform, false);
 			symbol.transform.localPosition = new Vector3(0, ((reelHeight - 1) / 2f - row) * symbolSpacing, 0);

@@ -74,6 +74,7 @@ public class SlotControllerScript : MonoBehaviour
 
 	private bool IsRunSlotTurnEnd;
 	private int LastWin;
+	private int LastWinAtSpinBegin;
 
 	/// <summary>
 	/// -1 means no scatter set exists; CalcIndexes leaves the last scatter set found here.
@@ -250,6 +251,7 @@ public class SlotControllerScript : MonoBehaviour
 			OnSlotSetMode(EnumSlotMode.StartSpin);
 		}
 		QtyScatterWin = 0;
+		LastWinAtSpinBegin = LastWin;
 		InitialController.SoundController.PlayAudioSource(SpinningSound);
 	}
 
@@ -287,12 +289,13 @@ public class SlotControllerScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// LastWin is cleared before the wins are recalculated over the replaced symbols, so the
-	/// earlier result is not counted twice.
+	/// LastWin goes back to what it held when the spin began before the wins are recalculated over
+	/// the replaced symbols, so this spin's first result is not counted twice and the earlier free
+	/// spins' wins stay.
 	/// </summary>
 	public void ReplaceSymbolCompleted()
 	{
-		LastWin = 0;
+		LastWin = LastWinAtSpinBegin;
 		RecalcSlowWins();
 	}
 
@@ -606,9 +609,8 @@ public class SlotControllerScript : MonoBehaviour
 		bool WasChanged = false;
 		if (GetTotalBet() > cTotalCredits)
 		{
-			// Lowers the bet one step at a time until it can be afforded; it performs at most
-			// betPerLine-1 steps and may stop still too high.
-			for (int index = 1; index < SlotScript.refs.credits.betPerLine; index++)
+			// Lowers the bet one step at a time until it can be afforded or is at the lowest step.
+			while (SlotScript.refs.credits.betPerLineIndex > 0)
 			{
 				WasChanged = true;
 				SlotScript.refs.credits.decBetPerLine();

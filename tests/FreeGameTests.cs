@@ -12,6 +12,8 @@ namespace SlotTests
     {
         private const string ThreeScatters = "Scatter Ten Jack Queen King|Jack Scatter Queen King Ten|Queen King Scatter Ten Jack";
 
+        private const string FourScatters = "Scatter Ten Jack Queen King|Jack Scatter Queen King Ten|Queen King Scatter Ten Scatter";
+
         private static FreeGameControllerExtScript Free { get { return Game.Find<FreeGameControllerExtScript>("FreeGameController"); } }
 
         private static void SpinThreeScatters() { Game.SpinWith(ThreeScatters.Split('|')); }
@@ -20,7 +22,7 @@ namespace SlotTests
         public void Free_games_start_on_scatters_spin_free_count_down_retrigger_and_end_with_the_total_and_an_interstitial()
         {
             Game.Settle();
-            SpinThreeScatters();
+            Game.SpinWith(FourScatters.Split('|'));
             Game.Wait(1.6f);
             Assert.Equal("Start 15 Free Falls", Game.Text("FreeGameStartText"));
             Assert.Equal("ShowStartGame", Game.Find<Animator>("FreeGamePanel").LastState);
@@ -42,7 +44,18 @@ namespace SlotTests
             Game.WaitIdle();
             Assert.Equal(left - 1 + 15, Free.CountFreeGame);
 
-            string log = Game.Logged(Game.EndFreeGames);
+            int held = Game.SlotController.GetLasWin();
+            string log = Game.Logged(() =>
+            {
+                for (int spins = 0; spins < 300 && Free.IsRunningFreeGames; spins++)
+                {
+                    Game.Press("Panel", "ButtonSpinPressed");
+                    Game.WaitIdle();
+                    Assert.True(Game.SlotController.GetLasWin() >= held, "the free-game total fell");
+                    held = Game.SlotController.GetLasWin();
+                }
+            });
+            Assert.False(Free.IsRunningFreeGames);
             Assert.Equal("WIN " + Game.SlotController.GetLasWin() + " CREDITS", Game.Text("FreeGameWinText"));
             Assert.Equal("ShowHideEndGame", Game.Find<Animator>("FreeGamePanel").LastState);
             Assert.Contains("AdsInterstitial: OnAdStarted", log);
@@ -54,14 +67,26 @@ namespace SlotTests
         {
             Game.Settle();
             SpinThreeScatters();
-            Game.Wait(1.6f);
+            Game.Wait(3.6f);
             Game.Press("FreeGameController", "Button1Pressed");
             Assert.Equal(10, Free.CountFreeGame);
             Assert.Equal(1, Game.SlotController.GetMultiplier());
-            Game.Wait(4);
+            Game.Wait(4.5f);
+            Assert.Equal(10, Free.CountFreeGame);
 
-            List<string[]> grids = Game.GridsOfSpin("King Mask Ten Wild Jack", "Ten Jack King Idol Ten", "Jack Ten Idol Queen Mask");
+            // The last win less the wins of each computation: what the spin found, at the landing
+            // (King x3) and again after the replacement (Queen x5).
+            string[] landing = { "King King Ten Wild Jack", "Ten Jack King Idol Ten", "Jack Ten Idol Queen Mask" };
+            List<int> held = new List<int>();
+            Action<int, int> before = (total, count) => held.Add(Game.SlotController.GetLasWin() - Game.Machine.refs.compute.ComputeWins().Sum(w => w.paid) * Game.SlotController.GetMultiplier());
+            Slot.OnSpinDone += before;
+            List<string[]> grids = Game.GridsOfSpin(landing);
             Assert.Equal(new[] { "Queen Queen Ten Wild Jack", "Ten Jack Queen Wild Ten", "Jack Ten Idol Wild Queen" }, grids[1]);
+            held.Clear();
+            Game.GridsOfSpin(landing);
+            Slot.OnSpinDone -= before;
+            Assert.True(held[0] > 0);
+            Assert.Equal(held[0], held[1]);
 
             Game.EndFreeGames();
         }

@@ -128,14 +128,15 @@ namespace SlotTests
             }
         }
 
-        /// <summary>Waits until the slot is idle: reels landed, cascades and turn end over.</summary>
+        /// <summary>Waits until the slot is idle: reels landed, cascades and turn end over (a
+        /// booster's recomputation at the turn end can cascade after the panel went idle).</summary>
         public static void WaitIdle(float limit = 60)
         {
             PanelControllerScript panel = Find<PanelControllerScript>("Panel");
             for (float t = 0; t < limit; t += 0.25f)
             {
                 Wait(0.25f);
-                if (panel.CurrentSlotMode == SlotControllerScript.EnumSlotMode.Idle && Machine.state != SlotState.spinning) return;
+                if (panel.CurrentSlotMode == SlotControllerScript.EnumSlotMode.Idle && Machine.state == SlotState.ready) return;
             }
             throw new XunitException("slot never went idle");
         }

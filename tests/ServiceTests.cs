@@ -38,7 +38,7 @@ namespace SlotTests
         }
 
         [Fact]
-        public void Background_moves_toward_the_tilt()
+        public void Background_moves_toward_the_tilt_and_back_when_it_is_flat_again()
         {
             Game.Lobby();
             Input.acceleration = new Vector3(0.4f, -0.2f, 0);
@@ -47,6 +47,10 @@ namespace SlotTests
             Vector3 at = GameObject.Find("BackgroundImage").transform.localPosition;
             Assert.Equal(0.2f, at.x, 3);
             Assert.Equal(-0.1f, at.y, 3);
+            Game.Wait(1);
+            at = GameObject.Find("BackgroundImage").transform.localPosition;
+            Assert.Equal(0f, at.x, 3);
+            Assert.Equal(0f, at.y, 3);
         }
 
         [Fact]

@@ -97,17 +97,17 @@ namespace SlotTests
 
             int credits = Game.Wallet.GetCredits();
             Controller.SetLastWin(0);
-            Game.Wallet.AddCredits(-credits + 100);
+            Game.Wallet.AddCredits(-credits + 30);
             Game.Press("Panel", "DecOneBetButtonPressed");
             Game.Press("Panel", "DecOneBetButtonPressed");
-            Assert.Equal(10, Controller.GetOneBet());
+            Assert.Equal(3, Controller.GetOneBet());
             Game.Press("Panel", "MaxBetButtonPressed");
             Assert.Equal(all, Controller.GetQlyLines());
-            Assert.Equal(10, Controller.GetOneBet());
+            Assert.Equal("30", Game.Text("TotalBetText"));
             Assert.NotEqual(SlotState.spinning, Game.Machine.state);
             Game.Press("Panel", "IncOneBetButtonPressed");
             Assert.Equal(1, Controller.GetOneBet());
-            Game.Wallet.AddCredits(credits - 100);
+            Game.Wallet.AddCredits(credits - 30);
 
             Game.Press("Panel", "MaxBetButtonPressed");
             Assert.Equal(100, Controller.GetOneBet());
