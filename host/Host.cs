@@ -48,9 +48,13 @@ namespace SlotHost
                         Input.acceleration = new Vector3(float.Parse(words[1], inv), float.Parse(words[2], inv), 0);
                         return true;
                     case "show":
-                        GameObject shown = words.Length > 1 ? GameObject.Find(words[1]) : null;
-                        if (words.Length == 1) Console.Write(Show());
-                        else Console.WriteLine(shown == null ? "show: no active object " + words[1] : words[1] + " at " + shown.transform.localPosition);
+                        if (words.Length == 1)
+                        {
+                            Console.Write(Show());
+                            return true;
+                        }
+                        GameObject shown = GameObject.Find(words[1]);
+                        Console.WriteLine(shown == null ? "show: no active object " + words[1] : words[1] + " at " + shown.transform.localPosition);
                         return true;
                     case "quit":
                         return false;
