@@ -53,15 +53,14 @@ public class FiveFortuneRellBonusScript : MonoBehaviour
         QtyMovedPanel = 0;
         RoundNum = 1;
         AllReelsIsStopped = true;
+        // Falls back to 5 rounds when the key is absent.
+        MaxRounds = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("FiveFortuneReels_RoundQty", 5);
         SetRoundNumText();
         WinXBetsCaptionText.gameObject.SetActive(false);
         WinXBetsText.gameObject.SetActive(false);
         TotalWinXBets.gameObject.SetActive(false);
         WinXBetsText.text = string.Empty;
         ResultPanel.SetActive(false);
-
-        // Falls back to 5 rounds when the key is absent.
-        MaxRounds = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("FiveFortuneReels_RoundQty", 5);
 
         SymbolInstanceList = new List<GameObject>();
         WinMultiplierList = new List<int>();

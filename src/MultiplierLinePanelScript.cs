@@ -45,18 +45,21 @@ public class MultiplierLinePanelScript : MonoBehaviour
     IEnumerator SetCurrentMultIndexCoroutine(int Index)
     {
         // The new entry is shown only after the old one fades, 0.5 s, which covers its 0.25 s
-        // shrink and 0.2 s pop.
-        if (CurrentActiveMulIndex != -1)
+        // shrink and 0.2 s pop. The index is taken at once, so a newer selection meanwhile is the
+        // one shown.
+        int PrevActiveMulIndex = CurrentActiveMulIndex;
+        CurrentActiveMulIndex = Index;
+        if (PrevActiveMulIndex != -1)
         {
             // Скрываем прошлый 
-            StartCoroutine(AnimationHideMultiplier(CurrentActiveMulIndex)); 
+            StartCoroutine(AnimationHideMultiplier(PrevActiveMulIndex)); 
             // Ждем пока фейдится уровень
             yield return new WaitForSeconds(0.5f);
         }
 
         // Показываем новый
-        StartCoroutine(AnimationShowMultiplier(Index, true));
-        CurrentActiveMulIndex = Index;
+        if (CurrentActiveMulIndex == Index)
+            StartCoroutine(AnimationShowMultiplier(Index, true));
     }
 
     IEnumerator AnimationHideMultiplier(int Index)

@@ -380,6 +380,7 @@ public class SlotControllerScript : MonoBehaviour
 			{
 				InitialController.SoundController.PlayAudioClipShot(ScatterSymbol.ProcSymbolSounds[QtyScatterWin]);
 			}
+			QtyScatterWin++;
 		}
 		else
 		{
