@@ -400,7 +400,7 @@ namespace SlotHost
             {
                 bonus.FortuneReels[r] = Wheel("FortuneReel" + (r + 1), root.transform, r * 5f - 10f, 6, (cell, k) =>
                 {
-                    cell.ConfigName = null;
+                    cell.ConfigName = string.Empty;
                     GameObject image = Obj(cell.name + "Image", cell.transform);
                     image.AddComponent<Image>().sprite = prizes[k % prizes.Length];
                     cell.ImageObject = image;

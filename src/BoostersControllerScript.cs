@@ -96,7 +96,7 @@ public class BoostersControllerScript : MonoBehaviour
 
     private void OnEnable()
     {
-        if (!EventEnabled)
+        if (!EventEnabled && InitialController != null)
         {
             InitialController.CreditsController.OnBoostChange += OnBoostChange;
             EventEnabled = true;

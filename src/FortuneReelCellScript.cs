@@ -20,17 +20,14 @@ public class FortuneReelCellScript : MonoBehaviour
 	/// </summary>
 	public void InitScore()
 	{
-		if (ConfigName != null)
+		if (!string.IsNullOrEmpty(ConfigName))
 		{
 			if (TextScore != null)
 			{
 				this.TextScore.text = ObscuredPrefs.GetString(ConfigName + "_cap");
 			}
 
-			if (TextScore != null)
-			{
-				this.Score = ObscuredPrefs.GetInt(ConfigName + "_val");
-			}
+			this.Score = ObscuredPrefs.GetInt(ConfigName + "_val");
 		}
 		else
 		{

@@ -143,9 +143,8 @@ public class FreeGameControllerScript : MonoBehaviour
     /// </summary>
     public void HideStartFreeGame()
     {
-        // Keeps the current slot multiplier. WinMultipliers from the settings is not applied on
-        // this path.
-        HideStartFreeGameByParam(WinQtyFreeGames, SlotController.GetMultiplier());
+        // The games and the multiplier that the settings gave for the scatters.
+        HideStartFreeGameByParam(WinQtyFreeGames, WinMultipliers);
     }
 
     /// <summary>

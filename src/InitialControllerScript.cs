@@ -93,13 +93,13 @@ public class InitialControllerScript : MonoBehaviour
 
     /// <summary>
     /// Detection is started on enable and stopped on disable so only one callback is registered at
-    /// a time. Only rewards above 1 are added, and the value is truncated to int.
+    /// a time. Only positive rewards are added, and the value is truncated to int.
     /// </summary>
     void OnEnable()
     {
         // Пересобирается колбэк и награда добавляется только раз 
         ZalsaNia.Ads.Instance.Rewards.StartRewardDetection((double Value) => {
-            if (Value > 1)
+            if (Value > 0)
             {
                 CreditsController.AddDiamonds((int)Value, true, true);
             }

@@ -155,7 +155,7 @@ public class WinAnimCircleSetup : MonoBehaviour {
             bool Skip = false;
             foreach (GameObject obj in ExcludeList)
             {
-                if (cachSymb.Parent.gameObject == obj || cachSymb.Parent.LinkMainSymbol == obj || cachSymb.Parent == obj.GetComponent<SlotSymbolExt>().LinkMainSymbol)
+                if (cachSymb.Parent.gameObject == obj || cachSymb.Parent.LinkMainSymbol == obj.GetComponent<SlotSymbolExt>() || cachSymb.Parent == obj.GetComponent<SlotSymbolExt>().LinkMainSymbol)
                 {
                     Skip = true;
                 }

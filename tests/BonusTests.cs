@@ -62,6 +62,12 @@ namespace SlotTests
             FortuneReelScript boosts = Game.Find<FortuneReelScript>("BoostsWheel");
             FortuneReelScript credits = Game.Find<FortuneReelScript>("CreditsWheel");
             Assert.Equal("1,000", Game.Text("CreditsWheelCell1Text"));
+            FortuneReelCellScript unnamed = Game.Find<FortuneReelCellScript>("CreditsWheelCell2");
+            unnamed.ConfigName = string.Empty;
+            unnamed.Score = 50;
+            credits.RunBonusGame();
+            Assert.Equal("+50", Game.Text("CreditsWheelCell2Text"));
+            Assert.Equal(50, unnamed.Score);
             FortuneReelCellScript boostCell = null, creditCell = null;
             Action<FortuneReelCellScript> boostLanded = c => boostCell = c;
             Action<FortuneReelCellScript> creditLanded = c => creditCell = c;

@@ -29,6 +29,9 @@ namespace SlotTests
         public void Booster_arms_and_disarms_opens_the_shop_when_none_are_left_and_a_selected_one_stays_in_the_bar()
         {
             Game.Settle();
+            // The engine may enable a controller before InitController has run.
+            UnityEngine.Object.Destroy(new GameObject("EarlyBoosters").AddComponent<BoostersControllerScript>().gameObject);
+            Game.NoScriptErrors();
             Own(Booster.Multiple3x, 1);
             Arm(Booster.Multiple3x);
             Assert.NotNull(GameObject.Find("SelectEffect(Clone)"));

@@ -22,8 +22,12 @@ namespace SlotTests
         public void Free_games_start_on_scatters_spin_free_count_down_retrigger_and_end_with_the_total_and_an_interstitial()
         {
             Game.Settle();
+            FreeGameSettingListScript setting = (FreeGameSettingListScript)Free.FreeGameSetting;
+            int[] multipliers = setting.WinMultiplier;
+            setting.WinMultiplier = new[] { 1, 1, 1, 3, 3 };
             Game.SpinWith(FourScatters.Split('|'));
             Game.Wait(1.6f);
+            setting.WinMultiplier = multipliers;
             Assert.Equal("Start 15 Free Falls", Game.Text("FreeGameStartText"));
             Assert.Equal("ShowStartGame", Game.Find<Animator>("FreeGamePanel").LastState);
             Assert.Equal("X2", Game.Text("Multiplier1"));
@@ -33,6 +37,7 @@ namespace SlotTests
             Assert.True(Free.IsRunningFreeGames);
             Assert.Equal("HideStartGame", Game.Find<Animator>("FreeGamePanel").LastState);
             Assert.Equal("15", Game.Text("FreeGamesText"));
+            Assert.Equal("3", Game.Text("MultiplierText"));
 
             int credits = Game.Wallet.GetCredits();
             Game.Press("Panel", "ButtonSpinPressed");

@@ -35,6 +35,18 @@ namespace SlotTests
             Assert.Equal(credits + 5000, Game.Wallet.GetCredits());
             Assert.Equal(gems + 20, Game.Wallet.GetDiamonds());
             Assert.Contains("AdsOfferWall: OnAdFinished", Game.Logged(() => ads.ShowOffer()));
+
+            VirtualCurrencyResponse coin = new VirtualCurrencyResponse();
+            typeof(VirtualCurrencyResponse).GetProperty("DeltaOfCoins").SetValue(coin, 1.0);
+            typeof(VirtualCurrencyResponse).GetProperty("LatestTransactionId").SetValue(coin, "one-coin");
+            gems = Game.Wallet.GetDiamonds();
+            ZalsaNia.Ads.Instance.Rewards.OnSuccess(coin);
+            Assert.Equal(gems + 1, Game.Wallet.GetDiamonds());
+
+            ZalsaNia.Ads first = ZalsaNia.Ads.Instance;
+            new GameObject("ZalsaNiaAds").AddComponent<ZalsaNia.Ads>();
+            Game.Wait(0.1f);
+            Assert.Same(first, ZalsaNia.Ads.Instance);
         }
 
         [Fact]
@@ -85,6 +97,9 @@ namespace SlotTests
             UnityPurchasing.PayNextPurchase();
             iap.Purchase("Pack_3", (id, paid) => answer = id + ":" + paid);
             Assert.Equal("Pack_3:True", answer);
+            new GameObject("ZalsaNiaIAP").AddComponent<ZalsaNia.IAP>();
+            Game.Wait(0.1f);
+            Assert.Same(iap, ZalsaNia.IAP.Instance);
         }
 
         [Fact]

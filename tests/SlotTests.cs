@@ -178,6 +178,18 @@ namespace SlotTests
             {
                 Controller.GonzoController = gonzo;
             }
+
+            // A symbol that a wild's reel filled keeps playing while a line with that wild shows.
+            WinAnimCircleSetup setup = Controller.WinAnimController.OtherAnimCircleSetup;
+            SlotSymbolExt wild = Game.Machine.reels[0].symbols[1].GetComponent<SlotSymbolExt>();
+            SlotSymbolExt filled = Game.Machine.reels[0].symbols[2].GetComponent<SlotSymbolExt>();
+            SlotSymbolExt link = filled.LinkMainSymbol;
+            filled.LinkMainSymbol = wild;
+            setup.ClearList();
+            setup.RegisterSymbolInList(filled.gameObject);
+            setup.StopAnimations(new List<GameObject> { wild.gameObject });
+            filled.LinkMainSymbol = link;
+            Assert.NotNull(setup.FindInCachWinAnimationList(filled.gameObject));
             Game.Press("Panel", "ButtonSpinPressed");
             Game.WaitIdle();
         }

@@ -61,7 +61,9 @@ public class Ads : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		applicationIsQuitting = true;
+		// A destroyed duplicate leaves the instance in use.
+		if (instance == this)
+			applicationIsQuitting = true;
 	}
 
 	// Check to find out if supporting

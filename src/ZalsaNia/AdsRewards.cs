@@ -90,7 +90,7 @@ public class AdsRewards : MonoBehaviour, VirtualCurrencyCallback {
 		Log("OnSuccess: Coins=" + response.DeltaOfCoins + "; TransId=" + response.LatestTransactionId);
 
 		if (latestTransactionId != response.LatestTransactionId) {
-			if (response.DeltaOfCoins > 1 && rewardNotifyCallback != null)
+			if (response.DeltaOfCoins > 0 && rewardNotifyCallback != null)
 				rewardNotifyCallback(response.DeltaOfCoins);
 			highCheckIntensityCounters = 0;
 			latestTransactionId = response.LatestTransactionId;

@@ -50,7 +50,9 @@ public class IAP : MonoBehaviour, IStoreListener {
 	}
 
 	void OnDestroy() {
-		applicationIsQuitting = true;
+		// A destroyed duplicate leaves the instance in use.
+		if (instance == this)
+			applicationIsQuitting = true;
 	}
 
 	public void Initialize(Action<ConfigurationBuilder> initializeProductIdsCallback) {
