@@ -92,10 +92,6 @@ public class SlotControllerScript : MonoBehaviour
 
 	public int Multiplier = 1;
 
-	public SlotControllerScript()
-	{
-	}
-
 	public void SetDefaultValues()
 	{
 		IsAutoSpinMode = false;
@@ -103,7 +99,7 @@ public class SlotControllerScript : MonoBehaviour
 		FNeedShowFireReelAnin = false;
 		QtyScatterWin = 0;
 		// Stored so MoveSlotToStandartMode can tween back here after free games recentre the slot.
-		StoreSlotPosInStandardMode = base.transform.localPosition;
+		StoreSlotPosInStandardMode = transform.localPosition;
 		LinesExtSetup = SlotScript.gameObject.GetComponent<SlotLinesExtSetup>();
 		CountReels = GetCountReels();
 		CountSymbolsInReel = GetCountSymbolsInReel();

@@ -17,10 +17,6 @@ public class SlotLinesExtSetup : MonoBehaviour
 
 	public float[] LineOffsetY;
 
-	public SlotLinesExtSetup()
-	{
-	}
-
 	/// <summary>
 	/// The scatter set type takes priority over the line index; LineNumber must be within
 	/// LineColors.

@@ -43,10 +43,6 @@ public class SlotSymbolExt : SlotSymbol
 
 	private bool IsStorePosition;
 
-	public SlotSymbolExt()
-	{
-	}
-
 	private void Start()
 	{
 		isGrayState = false;

@@ -6,10 +6,6 @@ using UnityEngine;
 public class SoundControllerScript : MonoBehaviour
 {
 
-		public SoundControllerScript ()
-		{
-		}
-
 		public void PlayAudioClipShot (AudioClip audioclip)
 		{
 				if (audioclip != null) {

@@ -7,10 +7,6 @@ using UnityEngine.UI;
 public class UIButton_Base : MonoBehaviour
 {
 
-	public UIButton_Base()
-	{
-	}
-
 	public virtual void SetEnabledDisabled(bool Enabled)
 	{
 	}

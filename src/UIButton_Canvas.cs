@@ -4,13 +4,9 @@ public class UIButton_Canvas : UIButton_Base
 {
 	private Button CacheButton;
 
-	public UIButton_Canvas()
-	{
-	}
-
 	private void Start()
 	{
-		CacheButton = base.GetComponent<Button>();
+		CacheButton = GetComponent<Button>();
 	}
 
 	/// <summary>

@@ -8,9 +8,6 @@ public class UIButton_Cartoon : UIButton_Base
 	private AnimatedButton FocusedAnimButton;
 	private Animator CacheAnimator;
 	private bool IsDisabled;
-	public UIButton_Cartoon()
-	{
-	}
 
 	/// <summary>
 	/// Components are cached lazily on first use, so either method can be called before Start.
@@ -18,9 +15,9 @@ public class UIButton_Cartoon : UIButton_Base
 	private void DefaultInit()
 	{
 		IsDisabled=false;
-		FocusedButton = base.GetComponent<Button>();
-		FocusedAnimButton = base.GetComponent<AnimatedButton>();
-		CacheAnimator = base.GetComponent<Animator>();
+		FocusedButton = GetComponent<Button>();
+		FocusedAnimButton = GetComponent<AnimatedButton>();
+		CacheAnimator = GetComponent<Animator>();
 	}
 
 	public override void SetEnabledDisabled(bool Enabled)
