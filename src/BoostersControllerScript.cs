@@ -496,8 +496,8 @@ public class BoostersControllerScript : MonoBehaviour
             //выбрать который заменить на спец символ
             int randIndex = UnityEngine.Random.Range(0, ListSymbols.Count);
             GameObject symbol = InitialController.SlotController.SlotScript.reels[(int)ListSymbols[randIndex].x].symbols[(int)ListSymbols[randIndex].y + offsetSymbolInReel];
-            SlotSymbolExt ss = symbol.GetComponent<SlotSymbolExt>();
-            ss.ReplaceThisSymbol(AddSymbol, InitialController.SlotController.GetInternalSymbolIndex(AddSymbol.gameObject), true, false, true);
+            SlotSymbolExt replacedSymbol = symbol.GetComponent<SlotSymbolExt>();
+            replacedSymbol.ReplaceThisSymbol(AddSymbol, InitialController.SlotController.GetInternalSymbolIndex(AddSymbol.gameObject), true, false, true);
 
 
             ShowSymbolEffectInstance = Instantiate<GameObject>(ActivingBoost.ShowSymbolEffectPrefab);

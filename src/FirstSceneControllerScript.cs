@@ -51,8 +51,8 @@ public class FirstSceneControllerScript : MonoBehaviour
         // Otherwise values are stored under a different key.
         ObscuredPrefs.CryptoKey = SingletonController.AntiCheatCryptoKey;
         AudioListener.volume = PlayerPrefs.GetInt("sound_on", 1) == 1 ? 1 : 0;
-        AudioSource AS1 = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>();
-        AS1.volume = PlayerPrefs.GetInt("music_on", 1) == 1 ? 1 : 0;
+        AudioSource BackgroundMusic = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>();
+        BackgroundMusic.volume = PlayerPrefs.GetInt("music_on", 1) == 1 ? 1 : 0;
 
 
         // Called last so that audio and prefs are already set up when loading starts.

@@ -329,10 +329,10 @@ public class SlotControllerScript : MonoBehaviour
 		{
 			return;
 		}
-		Animator component = symbol.GetComponent<Animator>();
-		if (component)
+		Animator ScatterAnimator = symbol.GetComponent<Animator>();
+		if (ScatterAnimator)
 		{
-			component.PlayInFixedTime("Proc");
+			ScatterAnimator.PlayInFixedTime("Proc");
 		}
 	}
 

@@ -21,9 +21,9 @@ public class SlotLinesExtSetup : MonoBehaviour
 	/// The scatter set type takes priority over the line index; LineNumber must be within
 	/// LineColors.
 	/// </summary>
-	public Color GetColorByLine(int LineNumber,SetsType d)
+	public Color GetColorByLine(int LineNumber,SetsType SetType)
 	{
-		if(d==SetsType.scatter){
+		if(SetType==SetsType.scatter){
 			return ScatterLineColor;
 		}
 		return LineColors[LineNumber];
