@@ -60,8 +60,7 @@ public class DailyBonusController : MonoBehaviour {
         // once.
         if (ObscuredPrefs.HasKey("DailyBonusDate"))
         {
-            long temp = Convert.ToInt64(ObscuredPrefs.GetString("DailyBonusDate"));
-            oldDate = DateTime.FromBinary(temp);
+            oldDate = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("DailyBonusDate")));
             oldDate = oldDate.AddMinutes(BonusCoolDown);
         }
 

@@ -103,10 +103,8 @@ public class Ads : MonoBehaviour {
 
 	void Initialize() {
 		// Prepare SDK settings
-		string fyberAppId = string.Empty;
-		string fyberToken = string.Empty;
-		fyberAppId = AndroidFyberAppId;
-		fyberToken = AndroidFyberSecurityToken;
+		string fyberAppId = AndroidFyberAppId;
+		string fyberToken = AndroidFyberSecurityToken;
 
 		// Appid is NOT optional!
 		if (fyberAppId == string.Empty) {
