@@ -22,9 +22,9 @@ public class AnimationScore : MonoBehaviour {
 			LimitScore = ScoreValue;
 			if (LimitScore >= CurrentShowedScore) {
 				// Example: going from 100 to 300 over 2 s gives 100 points per second.
-				deltaBySecScore = ((float)LimitScore - CurrentShowedScore) / TimePlusAnimation;
+				deltaBySecScore = (LimitScore - CurrentShowedScore) / TimePlusAnimation;
 			} else {
-				deltaBySecScore = ((float)LimitScore - CurrentShowedScore) / TimeMinusAnimation;
+				deltaBySecScore = (LimitScore - CurrentShowedScore) / TimeMinusAnimation;
 			}
 			RunAnimation = true;
 		} else {

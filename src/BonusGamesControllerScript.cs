@@ -18,7 +18,7 @@ public class BonusGamesControllerScript : MonoBehaviour
 
 	public void ShowBonusGame()
 	{
-		BonusGameInstance = Instantiate(BonusGamePrefab) as GameObject;
+		BonusGameInstance = Instantiate(BonusGamePrefab);
 		BonusGameInstance.transform.SetParent(RootBonusGame);
 		BonusGameInstance.transform.localScale = new Vector3(1,1,1);
 		BonusGameInstance.transform.localPosition = new Vector3(0,0,0);		

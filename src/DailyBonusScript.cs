@@ -160,17 +160,17 @@ public class DailyBonusScript : MonoBehaviour
 		
 			// Copies of the background, image and amount text are created under the cell so they
 			// start exactly on top of the winning slot.
-			BoostBackInstance = Instantiate(FortuneReelCell.ImageBackObject) as GameObject;	
+			BoostBackInstance = Instantiate(FortuneReelCell.ImageBackObject);	
 			BoostBackInstance.transform.SetParent(FortuneReelCell.gameObject.transform);
 			BoostBackInstance.transform.localScale = new Vector3(1,1,1);
 			BoostBackInstance.transform.localPosition = new Vector3(0,0,0);
 
-			BoostInstance = Instantiate(FortuneReelCell.ImageObject) as GameObject;	
+			BoostInstance = Instantiate(FortuneReelCell.ImageObject);	
 			BoostInstance.transform.SetParent(FortuneReelCell.gameObject.transform);
 			BoostInstance.transform.localScale = new Vector3(1,1,1);
 			BoostInstance.transform.localPosition = new Vector3(0,0,0);
 
-			QtyBoostInstance = Instantiate(FortuneReelCell.TextScore.gameObject) as GameObject;	
+			QtyBoostInstance = Instantiate(FortuneReelCell.TextScore.gameObject);	
 			QtyBoostInstance.transform.SetParent(FortuneReelCell.gameObject.transform);	
 			QtyBoostInstance.transform.localScale = new Vector3(1,1,1);
 			QtyBoostInstance.transform.localPosition = new Vector3(0,0,0);
@@ -191,17 +191,17 @@ public class DailyBonusScript : MonoBehaviour
 		{
 			SelectSymbolOnReelSound.Play();						
 			
-			CreditsBackInstance = Instantiate(FortuneReelCell.ImageBackObject) as GameObject;	
+			CreditsBackInstance = Instantiate(FortuneReelCell.ImageBackObject);	
 			CreditsBackInstance.transform.SetParent(FortuneReelCell.gameObject.transform);	
 			CreditsBackInstance.transform.localScale = new Vector3(1,1,1);
 			CreditsBackInstance.transform.localPosition = new Vector3(0,0,0);
 
-			CreditsInstance = Instantiate(FortuneReelCell.ImageObject) as GameObject;	
+			CreditsInstance = Instantiate(FortuneReelCell.ImageObject);	
 			CreditsInstance.transform.SetParent(FortuneReelCell.gameObject.transform);			
 			CreditsInstance.transform.localScale = new Vector3(1,1,1);
 			CreditsInstance.transform.localPosition = new Vector3(0,0,0);
 
-			QtyCreditsInstance = Instantiate(FortuneReelCell.TextScore.gameObject) as GameObject;	
+			QtyCreditsInstance = Instantiate(FortuneReelCell.TextScore.gameObject);	
 			QtyCreditsInstance.transform.SetParent(FortuneReelCell.gameObject.transform);
 			QtyCreditsInstance.transform.localScale = new Vector3(1,1,1);
 			QtyCreditsInstance.transform.localPosition = new Vector3(0,0,0);

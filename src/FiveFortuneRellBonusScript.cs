@@ -152,7 +152,7 @@ public class FiveFortuneRellBonusScript : MonoBehaviour
         {
             SelectSymbolOnReelSound.Play();
 
-            SymbolInstance = (GameObject)Instantiate(FortuneReelCell.ImageObject);
+            SymbolInstance = Instantiate(FortuneReelCell.ImageObject);
             SymbolInstance.transform.SetParent(FortuneReelCell.gameObject.transform);
             SymbolInstance.transform.localScale = new Vector3(1, 1, 1);
             SymbolInstance.transform.localPosition = new Vector3(0, 0, 0);

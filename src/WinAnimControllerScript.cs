@@ -401,7 +401,7 @@ isFirstLoop, iSymb == 0, win.setIndex, SetColor);
             return;
 
         //win Instance
-        ObjectInstance = Instantiate(Prefab) as GameObject;
+        ObjectInstance = Instantiate(Prefab);
         // The frame is parented to the main symbol of a replaced symbol so it follows that symbol.
         if (Parent.Parent.IsReplaced && Parent.Parent.LinkMainSymbol != null)
         {
