@@ -204,7 +204,7 @@ public class WinAnimControllerScript : MonoBehaviour
             CreateBigAnimation(win.symbols);
         }
 
-        //Step10. Win rectangle creation. 
+        // Win rectangle creation.
         if (CurrentAnimCircleSetup.CircleMode != WinAnimCircleSetup.EnumCircleMode.None)
         {
             if (CurrentAnimCircleSetup.ShowWinBox)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SlotTests
 {
-    /// <summary>Jobs 6 and 19: the daily bonus wheels and the five fortune reels.</summary>
+    /// <summary>The daily bonus wheels and the five fortune reels.</summary>
     [Collection("Session")]
     public class E_BonusTests
     {

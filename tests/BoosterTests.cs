@@ -8,7 +8,7 @@ using Booster = BoostersControllerScript.EnumBoosterType;
 
 namespace SlotTests
 {
-    /// <summary>Job 15: boosters, armed from the bar or chosen on the select panel.</summary>
+    /// <summary>Boosters, armed from the bar or chosen on the select panel.</summary>
     [Collection("Session")]
     public class D_BoosterTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SlotTests
 {
-    /// <summary>Job 14: free games, and the rules of their settings.</summary>
+    /// <summary>Free games, and the rules of their settings.</summary>
     [Collection("Session")]
     public class C_FreeGameTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SlotTests
 {
-    /// <summary>Jobs 7 and 21 to 25: sign-in, shop, dialogs, ads, billing and the tilted background.</summary>
+    /// <summary>Sign-in, shop, dialogs, ads, billing and the tilted background.</summary>
     [Collection("Session")]
     public class F_ServiceTests
     {

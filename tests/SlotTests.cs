@@ -7,7 +7,8 @@ using Xunit;
 
 namespace SlotTests
 {
-    /// <summary>Jobs 8 to 13, 16 to 18, 20 and 26: the slot scene.</summary>
+    /// <summary>The slot scene: spin, stop, lines and bet, auto spin, win display, cascades, diamond
+    /// progress, pay table, menu and way back, test buttons and the reel camera.</summary>
     [Collection("Session")]
     public class B_SlotTests
     {

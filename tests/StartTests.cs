@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SlotTests
 {
-    /// <summary>Jobs 1 to 5: boot, loading, the UI kit, the lobby menu and the wallet.</summary>
+    /// <summary>Boot, loading, the UI kit, the lobby menu and the wallet.</summary>
     [Collection("Session")]
     public class A_StartTests
     {
