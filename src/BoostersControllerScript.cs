@@ -511,7 +511,7 @@ public class BoostersControllerScript : MonoBehaviour
             ShowSymbolEffectInstance = null;
 
             // Wins are recalculated once the new symbol is in place and its effect has played.
-            InitialController.SlotController.RecalcSlowWins();
+            InitialController.SlotController.RecalcSlotWins();
 
             if (CreditsController.GetBoostQtyByType(ActivingBoost.BoosterType) == 0)
             {

@@ -209,7 +209,7 @@ public class GonzoScript : MonoBehaviour
         // Очищаем все 
         SlotController.PreReplaceSymbolClearPreSlotState();
         // Пересчитать правильные выигрыши.
-        SlotController.RecalcSlowWins();
+        SlotController.RecalcSlotWins();
     }
 
     GameObject GetRandSymbolPrefab()

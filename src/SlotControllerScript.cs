@@ -260,7 +260,7 @@ public class SlotControllerScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Skipped while symbols are being replaced, because RecalcSlowWins will compute wins again,
+	/// Skipped while symbols are being replaced, because RecalcSlotWins will compute wins again,
 	/// and skipped if the turn end is already running.
 	/// </summary>
 	private void OnSpinDoneNoWins()
@@ -292,10 +292,10 @@ public class SlotControllerScript : MonoBehaviour
 	public void ReplaceSymbolCompleted()
 	{
 		LastWin = LastWinAtSpinBegin;
-		RecalcSlowWins();
+		RecalcSlotWins();
 	}
 
-	public void RecalcSlowWins()
+	public void RecalcSlotWins()
 	{
 		SlotScript.refs.wins.resumeWins();
 		SlotScript.refs.wins.reset();
@@ -513,12 +513,12 @@ public class SlotControllerScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sing 1 adds a line; any other value removes one, and going below 1 wraps to the full line
+	/// Sign 1 adds a line; any other value removes one, and going below 1 wraps to the full line
 	/// count.
 	/// </summary>
-	public void ChangeLine(int Sing)
+	public void ChangeLine(int Sign)
 	{
-		if (Sing == 1)
+		if (Sign == 1)
 		{
 			SlotScript.refs.credits.incLinesPlayed();
 		}
@@ -543,10 +543,10 @@ public class SlotControllerScript : MonoBehaviour
 	/// Bets are checked against credits plus the held win, because that win is banked when the next
 	/// spin starts.
 	/// </summary>
-	public void ChangeOneBet(int Sing)
+	public void ChangeOneBet(int Sign)
 	{
 		int cTotalCredits = InitialController.CreditsController.GetCredits() + GetLasWin();
-		if (Sing == 1)
+		if (Sign == 1)
 		{
 			SlotScript.refs.credits.incBetPerLine();
 			if (SlotScript.refs.credits.totalBet() > cTotalCredits)
